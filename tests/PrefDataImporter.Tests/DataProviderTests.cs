@@ -42,5 +42,18 @@ namespace PrefDataImporter.Tests
             Assert.False(DataProvider.TryConnection("Data Source=;Initial Catalog=PrefSuite"));
             Assert.False(DataProvider.TryConnection("Data Source=127.0.0.1;Initial Catalog="));
         }
+
+        [Fact]
+        public void ServerListsItsDatabaseAndTakesTheConnection()
+        {
+            using (var server = new StandInServer())
+            {
+                Assert.Equal(new[] { "PrefSuite" }, DataProvider.GetDatabases(server.ConnectionString));
+                Assert.True(DataProvider.TryConnection(server.ConnectionString));
+                Assert.True(DataProvider.IsValidConnection(server.ConnectionString));
+                Assert.False(DataProvider.IsValidConnection(server.ConnectionString.Replace("PrefSuite", "Otra")));
+            }
+            Assert.False(DataProvider.IsValidConnection(StandInServer.ConnectionStringFor(StandInServer.FreePort())));
+        }
     }
 }
