@@ -89,7 +89,7 @@ namespace PrefDataImporter
         {
             int countRegisters = 0;
 
-            var connection = new OleDbConnection(this.ExcelConnectionString);
+            var connection = new OleDbConnection(String.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0}", this.PathFile));
             connection.Open();
 
             string sqrt = "SELECT COUNT(*) From Tarifa";
