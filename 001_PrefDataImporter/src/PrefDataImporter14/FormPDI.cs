@@ -87,7 +87,18 @@ namespace PrefDataImporter
         /// </summary>
         private void ButtonChangeSdbClick(object sender, EventArgs e)
         {
-            if (connection.ObtainsConnection())
+            bool connected;
+            try
+            {
+                connected = connection.ObtainsConnection();
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                // The dialog's WPF assemblies cannot be loaded (as under Mono): the message ObtainsConnection gives on its failures.
+                MessageBox.Show(Resources.WINDOW_CHANGESBD_ERROR, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            if (connected)
             {
                 labelServerValue.Text = connection.Server;
                 labelDatabaseValue.Text = connection.Database;
