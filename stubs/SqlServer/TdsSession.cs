@@ -220,9 +220,9 @@ public sealed class TdsSession(TcpClient client, SqlEngine engine)
             }
             reply.Bytes(Done(doneToken, rowsAffected >= 0 ? DoneCount : (ushort)0, Math.Max(rowsAffected, 0)));
         }
-        catch (SqlError error)
+        catch (Exception error)
         {
-            reply.Error(error.Number, error.Message);
+            reply.Error((error as SqlError)?.Number ?? 50000, error.Message);
             reply.Bytes(Done(doneToken, DoneError, 0));
         }
         Send(reply.ToArray());
