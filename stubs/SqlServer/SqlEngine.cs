@@ -271,7 +271,7 @@ public sealed class SqlEngine(string database)
                 return null;
             case IntegerLiteral integer:
                 return long.TryParse(integer.Value, out var big) && big is >= int.MinValue and <= int.MaxValue ? (int)big : (object)big;
-            case NumericLiteral or RealLiteral or MoneyLiteral:
+            case NumericLiteral or RealLiteral:
                 return double.Parse(((Literal)expression).Value, CultureInfo.InvariantCulture);
             case StringLiteral text:
                 return text.Value;
@@ -359,8 +359,6 @@ public sealed class SqlEngine(string database)
                 return binary.BinaryExpressionType == BooleanBinaryExpressionType.And ? first & second : first | second;
             case BooleanParenthesisExpression parenthesis:
                 return Test(parenthesis.Expression, batch, scope);
-            case BooleanNotExpression not:
-                return !Test(not.Expression, batch, scope);
             case InPredicate inList when inList.Subquery == null:
                 var value = Eval(inList.Expression, batch, scope);
                 var orders = inList.Values.Select(v => Compare(value, Eval(v, batch, scope))).ToList();
@@ -408,18 +406,16 @@ public sealed class SqlEngine(string database)
         Guid => "uniqueidentifier",
         DateTime => "datetime",
         double or float => "float",
-        bool => "bit",
         _ => "bigint",
     }, -1);
 
-    private static double ToDouble(object value) => value is bool b ? (b ? 1 : 0) : System.Convert.ToDouble(value, CultureInfo.InvariantCulture);
+    private static double ToDouble(object value) => System.Convert.ToDouble(value, CultureInfo.InvariantCulture);
 
     private static string Text(object value) => value switch
     {
         string s => s,
         Guid g => g.ToString().ToUpperInvariant(),
         DateTime d => d.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture),
-        bool b => b ? "1" : "0",
         _ => System.Convert.ToString(value, CultureInfo.InvariantCulture),
     };
 
@@ -460,8 +456,6 @@ public sealed class SqlEngine(string database)
                 return double.TryParse(text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var number)
                     ? number
                     : throw new SqlError(8114, $"Error converting data type nvarchar to {type.Name}.");
-            case "bit":
-                return text == null ? ToDouble(value) != 0 : Convert(text, new SqlType("int", -1)) is int bit && bit != 0;
             case "uniqueidentifier":
                 if (text == null)
                     return (Guid)value;

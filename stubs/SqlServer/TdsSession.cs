@@ -180,7 +180,6 @@ public sealed class TdsSession(TcpClient client, SqlEngine engine)
         {
             case 0x26: // INTN
             case 0x24: // GUIDN
-            case 0x6D: // FLTN
                 reader.ReadByte();
                 var length = reader.ReadByte();
                 var bytes = reader.ReadBytes(length);
@@ -188,8 +187,6 @@ public sealed class TdsSession(TcpClient client, SqlEngine engine)
                     return null;
                 if (type == 0x24)
                     return new Guid(bytes);
-                if (type == 0x6D)
-                    return length == 4 ? BitConverter.ToSingle(bytes) : BitConverter.ToDouble(bytes);
                 return length switch
                 {
                     1 => bytes[0],

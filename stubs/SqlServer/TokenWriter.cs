@@ -49,7 +49,7 @@ public sealed class TokenWriter
         var types = Enumerable.Range(0, result.Columns.Count)
             .Select(i => result.Rows.Select(row => row[i]).FirstOrDefault(value => value != null) switch
             {
-                byte => 1, short => 2, int => 4, long => 8, double or float => 'f', Guid => 'g', DateTime => 'd', bool => 'b', _ => 's',
+                byte => 1, short => 2, int => 4, long => 8, double or float => 'f', Guid => 'g', DateTime => 'd', _ => 's',
             }).ToArray();
 
         Byte(0x81);
@@ -62,7 +62,6 @@ public sealed class TokenWriter
                 case 'f': Bytes([0x6D, 8]); break;
                 case 'g': Bytes([0x24, 16]); break;
                 case 'd': Bytes([0x6F, 8]); break;
-                case 'b': Bytes([0x68, 1]); break;
                 case 's': Bytes([0xE7, 0x40, 0x1F]); Bytes(collation); break;
                 default: Bytes([0x26, (byte)types[i]]); break;
             }
@@ -93,7 +92,6 @@ public sealed class TokenWriter
             'f' => BitConverter.GetBytes(Convert.ToDouble(value)),
             'g' => ((Guid)value).ToByteArray(),
             'd' => DateTimeBytes((DateTime)value),
-            'b' => [(byte)((bool)value ? 1 : 0)],
             's' => Encoding.Unicode.GetBytes(Convert.ToString(value)),
             8 => BitConverter.GetBytes(Convert.ToInt64(value)),
             4 => BitConverter.GetBytes(Convert.ToInt32(value)),
