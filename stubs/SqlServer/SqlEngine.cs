@@ -228,6 +228,7 @@ public sealed class SqlEngine(string database)
     {
         var table = TableOf(((NamedTableReference)update.Target).SchemaObject);
         var sets = update.SetClauses.Cast<AssignmentSetClause>().ToList();
+        var indexes = sets.Select(set => table.IndexOf(set.Column.MultiPartIdentifier.Identifiers.Last().Value)).ToList();
         var changed = 0;
         foreach (var row in table.Rows)
         {
@@ -236,10 +237,7 @@ public sealed class SqlEngine(string database)
                 continue;
             var values = sets.Select(set => Eval(set.NewValue, batch, scope)).ToList();
             for (var i = 0; i < sets.Count; i++)
-            {
-                var index = table.IndexOf(sets[i].Column.MultiPartIdentifier.Identifiers.Last().Value);
-                row[index] = Convert(values[i], table.Columns[index].Type);
-            }
+                row[indexes[i]] = Convert(values[i], table.Columns[indexes[i]].Type);
             changed++;
         }
         batch.RowsAffected = Math.Max(batch.RowsAffected, 0) + changed;

@@ -29,7 +29,7 @@ public sealed class TdsSession(TcpClient client, SqlEngine engine)
                     {
                         case PreLogin: Send(PreLoginReply()); break;
                         case Login7: Login(data); break;
-                        case SqlBatch: Execute(Encoding.Unicode.GetString(data, AllHeadersLength(data), data.Length - AllHeadersLength(data)), [], 0xFD); break;
+                        case SqlBatch: Execute(Encoding.Unicode.GetString(data.AsSpan(AllHeadersLength(data))), [], 0xFD); break;
                         case Rpc: RemoteCall(data); break;
                         case Attention: Send(Done(0xFD, 0x20, 0)); break;
                     }
