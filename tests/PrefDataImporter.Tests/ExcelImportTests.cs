@@ -121,11 +121,14 @@ namespace PrefDataImporter.Tests
             {
                 var stock = Dialogs.Run(() => new ImportMaterials(server.ConnectionString, Errors).ExcelStockLevels());
                 var colour = Dialogs.Run(() => new ImportTariffColor(server.ConnectionString, Errors, "Tarifa General", 0).Import());
+                var purchases = Dialogs.Run(() => new ImportMaterials(server.ConnectionString, Data("Compras.xls")).ExcelPurProviders());
 
                 Assert.StartsWith("Error en la línea 3.", stock.Last());
                 Assert.StartsWith("Error en la línea 2 .", colour.Last());
+                Assert.StartsWith("Error en la línea 2.", purchases.Last());
                 Assert.Equal(1, server.Query("SELECT COUNT(*) FROM NivelesStock")[0][0]);
                 Assert.Equal(0, server.Query("SELECT COUNT(*) FROM TariffColors")[0][0]);
+                Assert.Equal(0, server.Query("SELECT COUNT(*) FROM ComprasMateriales")[0][0]);
             }
         }
 

@@ -1,4 +1,4 @@
-"""Makes the test workbooks: Importacion.xlsx (a sheet for each import) and Errores.xls (cells that are no numbers).
+"""Makes the test workbooks: Importacion.xlsx (a sheet for each import), Errores.xls and Compras.xls (cells that are no numbers).
 Needs Debian's python3-openpyxl and python3-xlwt."""
 import datetime
 import openpyxl
@@ -50,11 +50,19 @@ for name, rows in SHEETS.items():
         sheet.append(row)
 book.save('Importacion.xlsx')
 
-errors = xlwt.Workbook()
-for name, rows in {'NivelesStock': [SHEETS['NivelesStock'][0], ['PERFIL02', 1, 100, 0, 2, 4], ['PERFIL01', 'dos', 1, 1, 1, 1]],
-                   'TarifaColor': [SHEETS['TarifaColor'][0], ['ROJO', 'PERFIL01', 'uno', 2]]}.items():
-    sheet = errors.add_sheet(name)
-    for r, row in enumerate(rows):
-        for c, value in enumerate(row):
-            sheet.write(r, c, value)
-errors.save('Errores.xls')
+
+
+def xls(path, sheets):
+    book = xlwt.Workbook()
+    for name, rows in sheets.items():
+        sheet = book.add_sheet(name)
+        for r, row in enumerate(rows):
+            for c, value in enumerate(row):
+                sheet.write(r, c, value)
+    book.save(path)
+
+
+xls('Errores.xls', {'NivelesStock': [SHEETS['NivelesStock'][0], ['PERFIL02', 1, 100, 0, 2, 4], ['PERFIL01', 'dos', 1, 1, 1, 1]],
+                    'TarifaColor': [SHEETS['TarifaColor'][0], ['ROJO', 'PERFIL01', 'uno', 2]]})
+# a purchase price written as text, as accounts write a negative amount
+xls('Compras.xls', {'ComprasMateriales': [SHEETS['ComprasMateriales'][0], ['PERFIL01', 7, 0, 1, 'barra', 6.5, 'metro', None, '(12,8)']]})

@@ -242,7 +242,7 @@ namespace PrefDataImporter
                     else if (Rowtariff[5].Equals(DBNull.Value))
                         _PurProviders.Up2 = "1";
                     else
-                        _PurProviders.Up2 = StrToDb(Rowtariff[5].ToString().Trim().Replace(",", ".")); 
+                        _PurProviders.Up2 = Rowtariff[5].ToString().Trim().Replace(",", "."); 
 
                     if (Rowtariff.Table.Columns.Count <= 6)
                         _PurProviders.DescripcionUp2 = "NULL";
@@ -252,18 +252,18 @@ namespace PrefDataImporter
                         _PurProviders.DescripcionUp2 = "'" + StrToDb(Rowtariff[6].ToString().Trim()) + "'";
 
                     if (Rowtariff.Table.Columns.Count <= 7)
-                        _PurProviders.FechaUltimaCompra = "NULL";
+                        _PurProviders.FechaUltimaCompra = null;
                     else if (Rowtariff[7].Equals(DBNull.Value))
-                        _PurProviders.FechaUltimaCompra = "NULL";
+                        _PurProviders.FechaUltimaCompra = null;
                     else
-                        _PurProviders.FechaUltimaCompra = "'" + FormatDate(Rowtariff[7].ToString().Trim()) + "'";
+                        _PurProviders.FechaUltimaCompra = FormatDate(Rowtariff[7].ToString().Trim());
 
                     if (Rowtariff.Table.Columns.Count <= 8)
-                        _PurProviders.PrecioUltimaCompra = "NULL";
+                        _PurProviders.PrecioUltimaCompra = null;
                     else if (Rowtariff[8].Equals(DBNull.Value))
-                        _PurProviders.PrecioUltimaCompra = "NULL";
+                        _PurProviders.PrecioUltimaCompra = null;
                     else
-                        _PurProviders.PrecioUltimaCompra = StrToDb(Rowtariff[8].ToString().Trim().Replace(",", ".")); 
+                        _PurProviders.PrecioUltimaCompra = Rowtariff[8].ToString().Trim().Replace(",", "."); 
 
                     if (Rowtariff.Table.Columns.Count <= 9)
                         _PurProviders.Divisa = "NULL";
@@ -273,18 +273,18 @@ namespace PrefDataImporter
                         _PurProviders.Divisa = "'" + StrToDb(Rowtariff[9].ToString().Trim()) + "'";
 
                     if (Rowtariff.Table.Columns.Count <= 10)
-                        _PurProviders.FechaEvPrecioSc = "NULL";
+                        _PurProviders.FechaEvPrecioSc = null;
                     else if (Rowtariff[10].Equals(DBNull.Value))
-                        _PurProviders.FechaEvPrecioSc = "NULL";
+                        _PurProviders.FechaEvPrecioSc = null;
                     else
-                        _PurProviders.FechaEvPrecioSc = "'" + FormatDate(Rowtariff[10].ToString().Trim()) + "'";
+                        _PurProviders.FechaEvPrecioSc = FormatDate(Rowtariff[10].ToString().Trim());
 
                     if (Rowtariff.Table.Columns.Count <= 11)
-                        _PurProviders.PrecioSc = "NULL";
+                        _PurProviders.PrecioSc = null;
                     else if (Rowtariff[11].Equals(DBNull.Value))
-                        _PurProviders.PrecioSc = "NULL";
+                        _PurProviders.PrecioSc = null;
                     else
-                        _PurProviders.PrecioSc = StrToDb(Rowtariff[11].ToString().Trim().Replace(",", ".")); 
+                        _PurProviders.PrecioSc = Rowtariff[11].ToString().Trim().Replace(",", "."); 
 
                     if (Rowtariff.Table.Columns.Count <= 12)
                         _PurProviders.DivisaPrecioSc = "NULL";
@@ -294,11 +294,11 @@ namespace PrefDataImporter
                         _PurProviders.DivisaPrecioSc = "'" + StrToDb(Rowtariff[12].ToString().Trim()) + "'";
 
                     if (Rowtariff.Table.Columns.Count <= 13)
-                        _PurProviders.EntregaMedia = "NULL";
+                        _PurProviders.EntregaMedia = null;
                     else if (Rowtariff[13].Equals(DBNull.Value))
-                        _PurProviders.EntregaMedia = "NULL";
+                        _PurProviders.EntregaMedia = null;
                     else
-                        _PurProviders.EntregaMedia = StrToDb(Rowtariff[13].ToString().Trim()); 
+                        _PurProviders.EntregaMedia = Rowtariff[13].ToString().Trim(); 
 
                     if (Rowtariff.Table.Columns.Count <= 14)
                         _PurProviders.ReferenciaProveedor = "NULL";
@@ -363,10 +363,16 @@ namespace PrefDataImporter
         private void ImportPurProviders(PurProviders purchaseProvider)
         {
             var sqlcommand = new SqlCommand(string.Format(Properties.Resources.SQL_PurchasesProvider, purchaseProvider.Referencia,
-                    purchaseProvider.Proveedor, purchaseProvider.APartir, purchaseProvider.Up1, purchaseProvider.Up2, purchaseProvider.FechaUltimaCompra,
-                    purchaseProvider.PrecioUltimaCompra, purchaseProvider.ReferenciaProveedor, purchaseProvider.SupplierDescription, 
-                    purchaseProvider.Divisa, purchaseProvider.FechaEvPrecioSc, purchaseProvider.PrecioSc, purchaseProvider.DivisaPrecioSc,
-                    purchaseProvider.EntregaMedia, purchaseProvider.DescripcionUp1, purchaseProvider.DescripcionUp2), SqlConn);
+                    purchaseProvider.Proveedor, purchaseProvider.APartir, purchaseProvider.Up1,
+                    purchaseProvider.ReferenciaProveedor, purchaseProvider.SupplierDescription, 
+                    purchaseProvider.Divisa, purchaseProvider.DivisaPrecioSc,
+                    purchaseProvider.DescripcionUp1, purchaseProvider.DescripcionUp2), SqlConn);
+            sqlcommand.Parameters.AddWithValue("@up2Value", purchaseProvider.Up2);
+            sqlcommand.Parameters.AddWithValue("@lastPurchaseDateValue", (object)purchaseProvider.FechaUltimaCompra ?? DBNull.Value);
+            sqlcommand.Parameters.AddWithValue("@lastPurchasePriceValue", (object)purchaseProvider.PrecioUltimaCompra ?? DBNull.Value);
+            sqlcommand.Parameters.AddWithValue("@priceDateValue", (object)purchaseProvider.FechaEvPrecioSc ?? DBNull.Value);
+            sqlcommand.Parameters.AddWithValue("@priceValue", (object)purchaseProvider.PrecioSc ?? DBNull.Value);
+            sqlcommand.Parameters.AddWithValue("@averageDeliveryValue", (object)purchaseProvider.EntregaMedia ?? DBNull.Value);
             sqlcommand.ExecuteNonQuery();
         }
 
