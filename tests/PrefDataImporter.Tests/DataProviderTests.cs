@@ -54,6 +54,7 @@ namespace PrefDataImporter.Tests
                 Assert.False(DataProvider.IsValidConnection(server.ConnectionString.Replace("PrefSuite", "Otra")));
             }
             Assert.False(DataProvider.IsValidConnection(StandInServer.ConnectionStringFor(StandInServer.FreePort())));
+            Assert.False(DataProvider.IsValidConnection("Data Source=127.0.0.1;Initial Catalog"));
         }
     }
 }

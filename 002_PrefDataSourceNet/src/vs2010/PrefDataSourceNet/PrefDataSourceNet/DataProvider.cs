@@ -205,16 +205,16 @@ namespace Preference.PrefDataSourceNet
 
       public static bool IsValidConnection(string strConnectionString)
       {
-         using (SqlConnection connection = new SqlConnection(strConnectionString))
+         try
          {
-            try
+            using (SqlConnection connection = new SqlConnection(strConnectionString))
             {
                return TryConnection(strConnectionString);
             }
-            catch
-            {
-               return false;
-            }
+         }
+         catch
+         {
+            return false;
          }
       }
 
