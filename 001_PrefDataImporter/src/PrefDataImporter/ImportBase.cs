@@ -65,10 +65,10 @@ namespace PrefDataImporter
                 excelConn.Open();
                 string sqlCommandText = String.Format("SELECT * FROM [{0}$]", ExcelSheetTabName);
                 var ds = new DataSet();
-                var cmd = new OleDbDataAdapter(sqlCommandText, excelConn);
+                var adapter = new OleDbDataAdapter(sqlCommandText, excelConn);
                 try
                 {
-                    cmd.Fill(ds, ExcelSheetTabName);
+                    adapter.Fill(ds, ExcelSheetTabName);
 
                     return ds.Tables[0].Rows;
                 }

@@ -29,9 +29,9 @@ namespace PrefDataImporter
             {
                 adapter.Fill(ds, "CantidadFilas");
             }
-            catch (OleDbException Exception)
+            catch (OleDbException ex)
             {
-                MessageBox.Show(string.Format(Resources.CUSTOMERS_DIALOG_ERRORTAB + "\n\nException : {0}", Exception.Message),
+                MessageBox.Show(string.Format(Resources.CUSTOMERS_DIALOG_ERRORTAB + "\n\nException : {0}", ex.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -46,8 +46,8 @@ namespace PrefDataImporter
             MessageBox.Show(Resources.TCPM_DIALOGTEXTFIXED + cantidad + Resources.CUSTOMERS_DIALOG_STARTIMPORT,
                   "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-            FormPDIProgressLoadData formtemp = new FormPDIProgressLoadData();
-            formtemp.LoadWindow(cantidad);
+            FormPDIProgressLoadData formPDIProgressLoadData = new FormPDIProgressLoadData();
+            formPDIProgressLoadData.LoadWindow(cantidad);
 
             string query = ("Select * From [Clientes$]");
             DataSet ds2 = new DataSet();
@@ -113,7 +113,7 @@ namespace PrefDataImporter
                         ClientInsert(cliente);
                     }
 
-                    formtemp.UpdateProgressBar();
+                    formPDIProgressLoadData.UpdateProgressBar();
                     fila++;
                 }
 
@@ -133,7 +133,7 @@ namespace PrefDataImporter
 
                 SqlConn.Close();
 
-                formtemp.CloseWindow();
+                formPDIProgressLoadData.CloseWindow();
             }
 
         }
@@ -152,9 +152,9 @@ namespace PrefDataImporter
             {
                 adapter.Fill(ds, "CantidadFilas");
             }
-            catch (OleDbException Exception)
+            catch (OleDbException ex)
             {
-                MessageBox.Show(string.Format(Resources.PROVIDERS_DIALOG_ERRORTAB + "\n\nException : {0}", Exception.Message),
+                MessageBox.Show(string.Format(Resources.PROVIDERS_DIALOG_ERRORTAB + "\n\nException : {0}", ex.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -168,8 +168,8 @@ namespace PrefDataImporter
 
             MessageBox.Show(Resources.TCPM_DIALOGTEXTFIXED + cantidad + Resources.PROVIDERS_DIALOG_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-            FormPDIProgressLoadData formtemp = new FormPDIProgressLoadData();
-            formtemp.LoadWindow(cantidad);
+            FormPDIProgressLoadData formPDIProgressLoadData = new FormPDIProgressLoadData();
+            formPDIProgressLoadData.LoadWindow(cantidad);
 
             string query = ("Select * From [Proveedores$]");
             DataSet ds2 = new DataSet();
@@ -224,7 +224,7 @@ namespace PrefDataImporter
                         ProveedorInsert(proveedor);
                     }
 
-                    formtemp.UpdateProgressBar();
+                    formPDIProgressLoadData.UpdateProgressBar();
                     fila++;
 
                 }
@@ -242,7 +242,7 @@ namespace PrefDataImporter
 
                 SqlConn.Close();
 
-                formtemp.CloseWindow();
+                formPDIProgressLoadData.CloseWindow();
             }
         }
 

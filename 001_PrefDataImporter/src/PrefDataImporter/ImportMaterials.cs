@@ -45,9 +45,9 @@ namespace PrefDataImporter
                 OleDbDataAdapter NivelesStockScrap = new OleDbDataAdapter("Select * From [NivelesStock$]", Exceconn);
                 NivelesStockScrap.Fill(BigDataSet, "NivelesStock");
             }
-            catch (OleDbException eXML)
+            catch (OleDbException exc)
             {
-                MessageBox.Show(String.Format(Properties.Resources.MATERIALS_STOCKLEVELS_DIALOG_ERRORTAB + "\n\nException : {0}", eXML.Message),
+                MessageBox.Show(String.Format(Properties.Resources.MATERIALS_STOCKLEVELS_DIALOG_ERRORTAB + "\n\nException : {0}", exc.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -74,54 +74,54 @@ namespace PrefDataImporter
             try
             {
                 //Iterates all Rows of the table "NivelesStock".
-                foreach (DataRow Rowtariff in BigDataSet.Tables[0].Rows)
+                foreach (DataRow RowExcel in BigDataSet.Tables[0].Rows)
                 {
                     //Instance a new Objects "StockLevels"
 
 					StockLevels _StockLevels = new StockLevels();
                     //This conditions are for we put the rows NULL or empty.
-                    if (Rowtariff[0].Equals(DBNull.Value))
+                    if (RowExcel[0].Equals(DBNull.Value))
                         _StockLevels.Referencia = "";
                     else
-                        _StockLevels.Referencia = StrToDb(Rowtariff[0].ToString().Trim());
+                        _StockLevels.Referencia = StrToDb(RowExcel[0].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 1)
+                    if (RowExcel.Table.Columns.Count <= 1)
                         _StockLevels.Almacen = 0;
-                    else if (Rowtariff[1].Equals(DBNull.Value))
+                    else if (RowExcel[1].Equals(DBNull.Value))
                         _StockLevels.Almacen = 0;
                     else
-                        _StockLevels.Almacen = Int32.Parse(Rowtariff[1].ToString().Trim());
+                        _StockLevels.Almacen = Int32.Parse(RowExcel[1].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 2)
+                    if (RowExcel.Table.Columns.Count <= 2)
                         _StockLevels.Longitud = 0;
-                    else if (Rowtariff[2].Equals(DBNull.Value))
+                    else if (RowExcel[2].Equals(DBNull.Value))
                         _StockLevels.Longitud = 0;
                     else
-                        _StockLevels.Longitud = Single.Parse(Rowtariff[2].ToString().Trim());
+                        _StockLevels.Longitud = Single.Parse(RowExcel[2].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 3)
+                    if (RowExcel.Table.Columns.Count <= 3)
                         _StockLevels.Altura = 0;
-                    else if (Rowtariff[3].Equals(DBNull.Value))
+                    else if (RowExcel[3].Equals(DBNull.Value))
                         _StockLevels.Altura = 0;
                     else
-                        _StockLevels.Altura = Single.Parse(Rowtariff[3].ToString().Trim());
+                        _StockLevels.Altura = Single.Parse(RowExcel[3].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 4)
+                    if (RowExcel.Table.Columns.Count <= 4)
                         _StockLevels.Minimo = 0;
-                    else if (Rowtariff[4].Equals(DBNull.Value))
+                    else if (RowExcel[4].Equals(DBNull.Value))
                         _StockLevels.Minimo = 0;
                     else
-                        _StockLevels.Minimo = Single.Parse(Rowtariff[4].ToString().Trim());
+                        _StockLevels.Minimo = Single.Parse(RowExcel[4].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 5)
+                    if (RowExcel.Table.Columns.Count <= 5)
                         _StockLevels.Habitual = 0;
-                    else if (Rowtariff[5].Equals(DBNull.Value))
+                    else if (RowExcel[5].Equals(DBNull.Value))
                         _StockLevels.Habitual = 0;
                     else
-                        _StockLevels.Habitual = Single.Parse(Rowtariff[5].ToString().Trim());
+                        _StockLevels.Habitual = Single.Parse(RowExcel[5].ToString().Trim());
 
                     //Do Import
-                    if (!Rowtariff[0].Equals(DBNull.Value))
+                    if (!RowExcel[0].Equals(DBNull.Value))
                         ImportStockLevels(_StockLevels);
 
                     formPDIProgressLoadData.UpdateProgressBar();
@@ -170,12 +170,12 @@ namespace PrefDataImporter
                 cantData = (int)dsCantidad.Tables[0].Rows[0][0];
 
                 //Import Excel the Data.
-                OleDbDataAdapter NivelesStockScrap = new OleDbDataAdapter("Select * From [ComprasMateriales$]", Exceconn);
-                NivelesStockScrap.Fill(BigDataSet, "ComprasMateriales");
+                OleDbDataAdapter ComprasMaterialesScrap = new OleDbDataAdapter("Select * From [ComprasMateriales$]", Exceconn);
+                ComprasMaterialesScrap.Fill(BigDataSet, "ComprasMateriales");
             }
-            catch (OleDbException eXML)
+            catch (OleDbException exc)
             {
-                MessageBox.Show(String.Format(Properties.Resources.MATERIALS_PURCHASEDATA_DIALOG_ERRORTAB + "\n\nException : {0}", eXML.Message),
+                MessageBox.Show(String.Format(Properties.Resources.MATERIALS_PURCHASEDATA_DIALOG_ERRORTAB + "\n\nException : {0}", exc.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
@@ -202,7 +202,7 @@ namespace PrefDataImporter
             try
             {
                 //Iterates all Rows of the table "ComprasMateriales".
-                foreach (DataRow Rowtariff in BigDataSet.Tables[0].Rows)
+                foreach (DataRow RowExcel in BigDataSet.Tables[0].Rows)
                 {
                     //Instance a new Objects "PurProviders"
 
@@ -210,113 +210,113 @@ namespace PrefDataImporter
 
 					PurProviders _PurProviders = new PurProviders();
                     
-                    if (!Rowtariff[0].Equals(DBNull.Value))
-                        _PurProviders.Referencia = "'" + StrToDb(Rowtariff[0].ToString().Trim()) + "'";
+                    if (!RowExcel[0].Equals(DBNull.Value))
+                        _PurProviders.Referencia = "'" + StrToDb(RowExcel[0].ToString().Trim()) + "'";
 
-                    if (!Rowtariff[1].Equals(DBNull.Value))
-                        _PurProviders.Proveedor = Int32.Parse(Rowtariff[1].ToString().Trim()); 
+                    if (!RowExcel[1].Equals(DBNull.Value))
+                        _PurProviders.Proveedor = Int32.Parse(RowExcel[1].ToString().Trim()); 
 
-                    if (Rowtariff.Table.Columns.Count <= 2)
+                    if (RowExcel.Table.Columns.Count <= 2)
                         _PurProviders.APartir = 0;
-                    else if (Rowtariff[2].Equals(DBNull.Value))
+                    else if (RowExcel[2].Equals(DBNull.Value))
                         _PurProviders.APartir = 0;
                     else
-                        _PurProviders.APartir = Int32.Parse(Rowtariff[2].ToString().Trim()); 
+                        _PurProviders.APartir = Int32.Parse(RowExcel[2].ToString().Trim()); 
 
-                    if (Rowtariff.Table.Columns.Count <= 3)
+                    if (RowExcel.Table.Columns.Count <= 3)
                         _PurProviders.Up1 = 1;
-                    else if (Rowtariff[3].Equals(DBNull.Value))
+                    else if (RowExcel[3].Equals(DBNull.Value))
                         _PurProviders.Up1 = 1;
                     else
-                        _PurProviders.Up1 = Int32.Parse(Rowtariff[3].ToString().Trim()); 
+                        _PurProviders.Up1 = Int32.Parse(RowExcel[3].ToString().Trim()); 
 
-                    if (Rowtariff.Table.Columns.Count <= 4)
+                    if (RowExcel.Table.Columns.Count <= 4)
                         _PurProviders.DescripcionUp1 = "NULL";
-                    else if (Rowtariff[4].Equals(DBNull.Value))
+                    else if (RowExcel[4].Equals(DBNull.Value))
                         _PurProviders.DescripcionUp1 = "NULL";
                     else
-                        _PurProviders.DescripcionUp1 = "'" + StrToDb(Rowtariff[4].ToString().Trim()) + "'";
+                        _PurProviders.DescripcionUp1 = "'" + StrToDb(RowExcel[4].ToString().Trim()) + "'";
 
-                    if (Rowtariff.Table.Columns.Count <= 5)
+                    if (RowExcel.Table.Columns.Count <= 5)
                         _PurProviders.Up2 = "1";
-                    else if (Rowtariff[5].Equals(DBNull.Value))
+                    else if (RowExcel[5].Equals(DBNull.Value))
                         _PurProviders.Up2 = "1";
                     else
-                        _PurProviders.Up2 = Rowtariff[5].ToString().Trim().Replace(",", "."); 
+                        _PurProviders.Up2 = RowExcel[5].ToString().Trim().Replace(",", "."); 
 
-                    if (Rowtariff.Table.Columns.Count <= 6)
+                    if (RowExcel.Table.Columns.Count <= 6)
                         _PurProviders.DescripcionUp2 = "NULL";
-                    else if (Rowtariff[6].Equals(DBNull.Value))
+                    else if (RowExcel[6].Equals(DBNull.Value))
                         _PurProviders.DescripcionUp2 = "NULL";
                     else
-                        _PurProviders.DescripcionUp2 = "'" + StrToDb(Rowtariff[6].ToString().Trim()) + "'";
+                        _PurProviders.DescripcionUp2 = "'" + StrToDb(RowExcel[6].ToString().Trim()) + "'";
 
-                    if (Rowtariff.Table.Columns.Count <= 7)
+                    if (RowExcel.Table.Columns.Count <= 7)
                         _PurProviders.FechaUltimaCompra = null;
-                    else if (Rowtariff[7].Equals(DBNull.Value))
+                    else if (RowExcel[7].Equals(DBNull.Value))
                         _PurProviders.FechaUltimaCompra = null;
                     else
-                        _PurProviders.FechaUltimaCompra = FormatDate(Rowtariff[7].ToString().Trim());
+                        _PurProviders.FechaUltimaCompra = FormatDate(RowExcel[7].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 8)
+                    if (RowExcel.Table.Columns.Count <= 8)
                         _PurProviders.PrecioUltimaCompra = null;
-                    else if (Rowtariff[8].Equals(DBNull.Value))
+                    else if (RowExcel[8].Equals(DBNull.Value))
                         _PurProviders.PrecioUltimaCompra = null;
                     else
-                        _PurProviders.PrecioUltimaCompra = Rowtariff[8].ToString().Trim().Replace(",", "."); 
+                        _PurProviders.PrecioUltimaCompra = RowExcel[8].ToString().Trim().Replace(",", "."); 
 
-                    if (Rowtariff.Table.Columns.Count <= 9)
+                    if (RowExcel.Table.Columns.Count <= 9)
                         _PurProviders.Divisa = "NULL";
-                    else if (Rowtariff[9].Equals(DBNull.Value))
+                    else if (RowExcel[9].Equals(DBNull.Value))
                         _PurProviders.Divisa = "NULL";
                     else
-                        _PurProviders.Divisa = "'" + StrToDb(Rowtariff[9].ToString().Trim()) + "'";
+                        _PurProviders.Divisa = "'" + StrToDb(RowExcel[9].ToString().Trim()) + "'";
 
-                    if (Rowtariff.Table.Columns.Count <= 10)
+                    if (RowExcel.Table.Columns.Count <= 10)
                         _PurProviders.FechaEvPrecioSc = null;
-                    else if (Rowtariff[10].Equals(DBNull.Value))
+                    else if (RowExcel[10].Equals(DBNull.Value))
                         _PurProviders.FechaEvPrecioSc = null;
                     else
-                        _PurProviders.FechaEvPrecioSc = FormatDate(Rowtariff[10].ToString().Trim());
+                        _PurProviders.FechaEvPrecioSc = FormatDate(RowExcel[10].ToString().Trim());
 
-                    if (Rowtariff.Table.Columns.Count <= 11)
+                    if (RowExcel.Table.Columns.Count <= 11)
                         _PurProviders.PrecioSc = null;
-                    else if (Rowtariff[11].Equals(DBNull.Value))
+                    else if (RowExcel[11].Equals(DBNull.Value))
                         _PurProviders.PrecioSc = null;
                     else
-                        _PurProviders.PrecioSc = Rowtariff[11].ToString().Trim().Replace(",", "."); 
+                        _PurProviders.PrecioSc = RowExcel[11].ToString().Trim().Replace(",", "."); 
 
-                    if (Rowtariff.Table.Columns.Count <= 12)
+                    if (RowExcel.Table.Columns.Count <= 12)
                         _PurProviders.DivisaPrecioSc = "NULL";
-                    else if (Rowtariff[12].Equals(DBNull.Value))
+                    else if (RowExcel[12].Equals(DBNull.Value))
                         _PurProviders.DivisaPrecioSc = "NULL";
                     else
-                        _PurProviders.DivisaPrecioSc = "'" + StrToDb(Rowtariff[12].ToString().Trim()) + "'";
+                        _PurProviders.DivisaPrecioSc = "'" + StrToDb(RowExcel[12].ToString().Trim()) + "'";
 
-                    if (Rowtariff.Table.Columns.Count <= 13)
+                    if (RowExcel.Table.Columns.Count <= 13)
                         _PurProviders.EntregaMedia = null;
-                    else if (Rowtariff[13].Equals(DBNull.Value))
+                    else if (RowExcel[13].Equals(DBNull.Value))
                         _PurProviders.EntregaMedia = null;
                     else
-                        _PurProviders.EntregaMedia = Rowtariff[13].ToString().Trim(); 
+                        _PurProviders.EntregaMedia = RowExcel[13].ToString().Trim(); 
 
-                    if (Rowtariff.Table.Columns.Count <= 14)
+                    if (RowExcel.Table.Columns.Count <= 14)
                         _PurProviders.ReferenciaProveedor = "NULL";
-                    else if (Rowtariff[14].Equals(DBNull.Value))
+                    else if (RowExcel[14].Equals(DBNull.Value))
                         _PurProviders.ReferenciaProveedor = "NULL";
                     else
-                        _PurProviders.ReferenciaProveedor = "'" + StrToDb(Rowtariff[14].ToString().Trim()) + "'";
+                        _PurProviders.ReferenciaProveedor = "'" + StrToDb(RowExcel[14].ToString().Trim()) + "'";
 
-                    if (Rowtariff.Table.Columns.Count <= 15)
+                    if (RowExcel.Table.Columns.Count <= 15)
                         _PurProviders.SupplierDescription = "NULL";
-                    else if (Rowtariff[15].Equals(DBNull.Value))
+                    else if (RowExcel[15].Equals(DBNull.Value))
                         _PurProviders.SupplierDescription = "NULL";
                     else
-                        _PurProviders.SupplierDescription = "'" + StrToDb(Rowtariff[15].ToString().Trim()) + "'";
+                        _PurProviders.SupplierDescription = "'" + StrToDb(RowExcel[15].ToString().Trim()) + "'";
 
                     //Do Import
-                    if (!Rowtariff[0].Equals(DBNull.Value)) 
-                        if (!Rowtariff[1].Equals(DBNull.Value))
+                    if (!RowExcel[0].Equals(DBNull.Value)) 
+                        if (!RowExcel[1].Equals(DBNull.Value))
                             ImportPurProviders(_PurProviders);
 
                     formPDIProgressLoadData.UpdateProgressBar();

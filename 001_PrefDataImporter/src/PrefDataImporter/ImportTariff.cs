@@ -92,9 +92,9 @@ namespace PrefDataImporter
             var connection = new OleDbConnection(String.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0}", this.PathFile));
             connection.Open();
 
-            string sqrt = "SELECT COUNT(*) From Tarifa";
+            string sqlCount = "SELECT COUNT(*) From Tarifa";
             var dsCount = new DataSet();
-            new OleDbDataAdapter(sqrt, connection).Fill(dsCount, "CantidadFilas");
+            new OleDbDataAdapter(sqlCount, connection).Fill(dsCount, "CantidadFilas");
             var totalrows = (int)dsCount.Tables[0].Rows[0][0];
             MessageBox.Show(Properties.Resources.TCPM_DIALOGTEXTFIXED + totalrows + Properties.Resources.TARIFF_DIALOG_STARTIMPORT1 + "\"" + TariffName.Trim() + "\"" + Properties.Resources.TCPM_DIALOGTEXTFIXED_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
             //Porgress Bar

@@ -8,8 +8,8 @@ namespace PrefDataImporter
 {
     internal class ImportTariffWeight : ImportTariffBase
     {
-        public ImportTariffWeight(string sqlConn, string pathFile, string tariffName, short typeTariff)
-            : base(sqlConn, pathFile, tariffName, typeTariff)
+        public ImportTariffWeight(string sqlConn, string pathFile, string tariffName, short tariffType)
+            : base(sqlConn, pathFile, tariffName, tariffType)
         {
             this.ExcelSheetTabName = "TarifaPeso";
         }
