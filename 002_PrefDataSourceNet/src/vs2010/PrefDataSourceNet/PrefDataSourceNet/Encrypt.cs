@@ -45,8 +45,8 @@ namespace Preference.PrefDataSourceNet
          des3.Key = tdesKey;
          des3.Mode = CipherMode.ECB;
          des3.Padding = PaddingMode.PKCS7;
-         ICryptoTransform encryptor = des3.CreateDecryptor();
-         byte[] results = encryptor.TransformFinalBlock(data, 0, data.Length);
+         ICryptoTransform decryptor = des3.CreateDecryptor();
+         byte[] results = decryptor.TransformFinalBlock(data, 0, data.Length);
          des3.Clear();
 
          return ASCIIEncoding.UTF8.GetString(results);
