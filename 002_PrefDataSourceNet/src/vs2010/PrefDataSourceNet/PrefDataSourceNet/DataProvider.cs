@@ -126,13 +126,13 @@ namespace Preference.PrefDataSourceNet
          try
          {
             // Allocate an environment handle
-            if (0 == SQLAllocHandle(SQL_HANDLE_ENV, henv, out henv))
+            if (SQL_SUCCESS == SQLAllocHandle(SQL_HANDLE_ENV, henv, out henv))
             {
                // Notify ODBC that this is an ODBC 3.0 app.
-               if (0 == SQLSetEnvAttr(henv, SQL_ATTR_ODBC_VERSION, (IntPtr)SQL_OV_ODBC3, 0))
+               if (SQL_SUCCESS == SQLSetEnvAttr(henv, SQL_ATTR_ODBC_VERSION, (IntPtr)SQL_OV_ODBC3, 0))
                {
                   // Allocate a connection handle
-                  if (0 == SQLAllocHandle(SQL_HANDLE_DBC, henv, out hconn))
+                  if (SQL_SUCCESS == SQLAllocHandle(SQL_HANDLE_DBC, henv, out hconn))
                   {
                      // PInvoke SQLBrowseConnect to start the browse connect process. See the ODBC
                      // Programmers Reference on MSDN for details. Basically, you keep calling 
