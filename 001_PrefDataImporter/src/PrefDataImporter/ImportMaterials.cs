@@ -32,7 +32,7 @@ namespace PrefDataImporter
             //Get connection with Excel.
             try
             {
-                Exceconn = new OleDbConnection(@ExcelConnectionString);
+                Exceconn = new OleDbConnection(ExcelConnectionString);
                 Exceconn.Open();
                 
                 //Quantity the Data for import.
@@ -160,7 +160,7 @@ namespace PrefDataImporter
             //Get connection with Excel.
             try
             {
-                Exceconn = new OleDbConnection(@ExcelConnectionString);
+                Exceconn = new OleDbConnection(ExcelConnectionString);
                 Exceconn.Open();
 
                 //Quantity the Data for import.
