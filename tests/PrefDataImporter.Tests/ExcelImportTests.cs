@@ -1,7 +1,10 @@
 using System;
 using System.Data.Common;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace PrefDataImporter.Tests
@@ -65,6 +68,21 @@ namespace PrefDataImporter.Tests
                 Assert.Equal(2, bought.Count);
                 Assert.Equal(new object[] { "PERFIL01", 0, 6.5, new DateTime(2024, 4, 1), 12.8, DBNull.Value, "barra" }, bought[0]);
                 Assert.Equal(new object[] { "PERFIL02", 100, 3.0, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, bought[1]);
+
+                // A culture whose dates begin with the year, and whose dates show the time after them.
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("ja-JP");
+                try
+                {
+                    server.Query("UPDATE ComprasMateriales SET FechaUltimaCompra = NULL");
+                    var yearFirst = Dialogs.Run(() => new ImportMaterials(server.ConnectionString, Workbook).ExcelPurProviders());
+                    Assert.Equal("Se han importado los Datos de Compra de Materiales de forma correcta.", yearFirst.Last());
+                    Assert.Equal(new DateTime(2024, 4, 1), server.Query("SELECT FechaUltimaCompra FROM ComprasMateriales WHERE APartir = 0")[0][0]);
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
             }
         }
 
@@ -112,6 +130,29 @@ namespace PrefDataImporter.Tests
                 Assert.Equal(0, server.Query("SELECT COUNT(*) FROM ComprasMateriales")[0][0]);
                 Assert.Equal(0, server.Query("SELECT COUNT(*) FROM Clientes")[0][0]);
             }
+        }
+
+        [Fact]
+        public void ServerOrFileThatCannotBeReachedEndsWithAMessageAndClosesTheProgressWindow()
+        {
+            var down = StandInServer.ConnectionStringFor(StandInServer.FreePort());
+            var imports = new Action[]
+            {
+                () => new ImportTariff(down, Workbook, "Tarifa General", 0).Excel(),
+                () => new ImportMaterials(down, Workbook).ExcelStockLevels(),
+                () => new ImportMaterials(down, Workbook).ExcelPurProviders(),
+                () => new ImportCliProv(down, Workbook).ExcelCustomers(),
+                () => new ImportCliProv(down, Workbook).ExcelProviders(),
+            };
+            foreach (var import in imports)
+            {
+                Assert.StartsWith("Error en la línea 2.", Dialogs.Run(import).Last());
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), form => form is FormPDIProgressLoadData);
+            }
+
+            var missing = Data("NoExiste.xlsx");
+            Assert.StartsWith("No se ha posodi cargar la hoja Cliente de Excel.", Assert.Single(Dialogs.Run(() => new ImportCliProv(down, missing).ExcelCustomers())));
+            Assert.StartsWith("No se ha posodi cargar la hoja Proveedor de Excel.", Assert.Single(Dialogs.Run(() => new ImportCliProv(down, missing).ExcelProviders())));
         }
 
         [Fact]

@@ -29,6 +29,10 @@ namespace PrefDataImporter.Tests
                 Assert.Equal(2, content.Count);
                 Assert.Equal(12.5, content["PERFIL01"]);
                 Assert.Equal(3.0, content["PERFIL02"]);
+
+                File.WriteAllText(path, "<Tarifas><Material referencia=\"PERFIL01\" precio=\"1\"/></Tarifas>");
+                var withoutTariff = Dialogs.Run(() => new ImportTariff(server.ConnectionString, path, "Tarifa General", 0).Xml());
+                Assert.StartsWith("No se ha encontrado el elemento Tarifa en el archivo XML.", Assert.Single(withoutTariff));
             }
         }
 
@@ -49,6 +53,7 @@ namespace PrefDataImporter.Tests
                 Assert.Equal(7.25, content["PERFIL02"]);
                 Assert.Equal(10.5, content["PERFIL01"]);
                 Assert.False(content.ContainsKey("JUNTA01"));
+                File.WriteAllText(path, string.Empty); // the importer no longer holds the file
             }
         }
     }

@@ -54,6 +54,7 @@ namespace PrefDataImporter
                     Database = DataSourceDialog.DataBase;
                     SQLServerConnectionString = DataSourceDialog.SqlConnectionString;
                 }
+                DataSource.Close();
             }
             catch
             {

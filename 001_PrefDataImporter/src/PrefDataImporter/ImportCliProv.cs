@@ -19,7 +19,6 @@ namespace PrefDataImporter
         public void ExcelCustomers()
         {
             OleDbConnection oledbConnect = new OleDbConnection(ExcelConnectionString);
-            oledbConnect.Open();
             string qry = "SELECT COUNT(*) From [Clientes$]";
             DataSet ds = new DataSet();
 
@@ -27,12 +26,14 @@ namespace PrefDataImporter
 
             try
             {
+                oledbConnect.Open();
                 adapter.Fill(ds, "CantidadFilas");
             }
             catch (OleDbException ex)
             {
                 MessageBox.Show(string.Format(Resources.CUSTOMERS_DIALOG_ERRORTAB + "\n\nException : {0}", ex.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                oledbConnect.Close();
                 return;
             }
             catch (Exception ex)
@@ -53,12 +54,11 @@ namespace PrefDataImporter
             DataSet ds2 = new DataSet();
             OleDbDataAdapter da = new OleDbDataAdapter(query, oledbConnect);
 
-            SqlConn.Open();
-
             int fila = 2;
 
             try
             {
+                SqlConn.Open();
                 da.Fill(ds2, "Clientes");
 
                 foreach (DataRow objDataRow in ds2.Tables[0].Rows)
@@ -141,7 +141,6 @@ namespace PrefDataImporter
         public void ExcelProviders()
         {
             OleDbConnection oledbConnect = new OleDbConnection(ExcelConnectionString);
-            oledbConnect.Open();
             string qry = "SELECT COUNT(*) From [Proveedores$]";
             DataSet ds = new DataSet();
 
@@ -150,12 +149,14 @@ namespace PrefDataImporter
 
             try
             {
+                oledbConnect.Open();
                 adapter.Fill(ds, "CantidadFilas");
             }
             catch (OleDbException ex)
             {
                 MessageBox.Show(string.Format(Resources.PROVIDERS_DIALOG_ERRORTAB + "\n\nException : {0}", ex.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                oledbConnect.Close();
                 return;
             }
             catch (Exception ex)
@@ -175,14 +176,12 @@ namespace PrefDataImporter
             DataSet ds2 = new DataSet();
             OleDbDataAdapter da = new OleDbDataAdapter(query, oledbConnect);
 
-            da.Fill(ds2, "Proveedores");
-
-            SqlConn.Open();
-
             int fila = 2;
 
             try
             {
+                da.Fill(ds2, "Proveedores");
+                SqlConn.Open();
                 foreach (DataRow objDataRow in ds2.Tables[0].Rows)
                 {
 

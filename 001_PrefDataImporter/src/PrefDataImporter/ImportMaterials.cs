@@ -27,7 +27,7 @@ namespace PrefDataImporter
         {
             int cantData;
             DataSet BigDataSet = new DataSet();
-            OleDbConnection Exceconn;
+            OleDbConnection Exceconn = null;
 
             //Get connection with Excel.
             try
@@ -49,6 +49,7 @@ namespace PrefDataImporter
             {
                 MessageBox.Show(String.Format(Properties.Resources.MATERIALS_STOCKLEVELS_DIALOG_ERRORTAB + "\n\nException : {0}", exc.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Exceconn.Close();
                 return;
             }
             catch (Exception exc)
@@ -65,14 +66,14 @@ namespace PrefDataImporter
             var formPDIProgressLoadData = new FormPDIProgressLoadData();
             formPDIProgressLoadData.LoadWindow(cantData);
 
-            //Open connection
-            SqlConn.Open();
-
             //Number of the file during the import.
             int RowFile = 2;
 
             try
             {
+                //Open connection
+                SqlConn.Open();
+
                 //Iterates all Rows of the table "NivelesStock".
                 foreach (DataRow RowExcel in BigDataSet.Tables[0].Rows)
                 {
@@ -155,7 +156,7 @@ namespace PrefDataImporter
         {
             int cantData;
             DataSet BigDataSet = new DataSet();
-            OleDbConnection Exceconn;
+            OleDbConnection Exceconn = null;
 
             //Get connection with Excel.
             try
@@ -177,6 +178,7 @@ namespace PrefDataImporter
             {
                 MessageBox.Show(String.Format(Properties.Resources.MATERIALS_PURCHASEDATA_DIALOG_ERRORTAB + "\n\nException : {0}", exc.Message),
                     "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Exceconn.Close();
                 return;
             }
             catch (Exception exc)
@@ -193,14 +195,14 @@ namespace PrefDataImporter
             var formPDIProgressLoadData = new FormPDIProgressLoadData();
             formPDIProgressLoadData.LoadWindow(cantData);
 
-            //Open connection
-            SqlConn.Open();
-
             //Number of the file during the import.
             int RowFile = 2;
 
             try
             {
+                //Open connection
+                SqlConn.Open();
+
                 //Iterates all Rows of the table "ComprasMateriales".
                 foreach (DataRow RowExcel in BigDataSet.Tables[0].Rows)
                 {
@@ -430,7 +432,7 @@ namespace PrefDataImporter
                 PosIni = date.IndexOf(dateSep) + 1;
                 PosEnd = date.IndexOf(dateSep, PosIni);
                 month = date.Substring(date.IndexOf(dateSep) + 1, PosEnd - PosIni);
-                day = date.Substring(date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep)), date.IndexOf(dateSep)) + 1) + 1, date.Length - date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep)), date.IndexOf(dateSep)) + 1) - 1);
+                day = date.Substring(date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep)), date.IndexOf(dateSep)) + 1) + 1, date.Length - date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep, date.IndexOf(dateSep)), date.IndexOf(dateSep)) + 1) - 1).Split(' ')[0];
             }
 
             #endregion

@@ -42,6 +42,7 @@ namespace PrefDataImporter
             {
                 MessageBox.Show(
                 string.Format(Properties.Resources.TARIFF_DIALOG_ERRORTAB + "\n\nException : {0}", exc.Message), "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                connection.Close();
                 return;
             }
             catch (Exception exc)
@@ -56,15 +57,15 @@ namespace PrefDataImporter
             FormPDIProgressLoadData progressBar = new FormPDIProgressLoadData();
             progressBar.LoadWindow(totalrows);
 
-            string sql = "Select * From [Tarifa$]";
-            var dataSet = new DataSet();
-            new OleDbDataAdapter(sql, connection).Fill(dataSet, "Tarifa");  
-          
-            SqlConn.Open();
-            ObtainsRowIdTariff();
             var countRegisters = 2;
             try
             {
+                string sql = "Select * From [Tarifa$]";
+                var dataSet = new DataSet();
+                new OleDbDataAdapter(sql, connection).Fill(dataSet, "Tarifa");  
+          
+                SqlConn.Open();
+                ObtainsRowIdTariff();
                 foreach (DataRow dr in dataSet.Tables[0].Rows)
                 {
                     TariffInsert(dr[0].ToString(), dr[1].ToString(), RowIdTariff);
@@ -100,13 +101,13 @@ namespace PrefDataImporter
             //Porgress Bar
             FormPDIProgressLoadData progressBar = new FormPDIProgressLoadData();
             progressBar.LoadWindow(totalrows);
-            string sql = "Select * From Tarifa";
-            var ds = new DataSet();
-            new OleDbDataAdapter(sql, connection).Fill(ds, "Tarifa");
-            SqlConn.Open();
-            ObtainsRowIdTariff();
             try
             {
+                string sql = "Select * From Tarifa";
+                var ds = new DataSet();
+                new OleDbDataAdapter(sql, connection).Fill(ds, "Tarifa");
+                SqlConn.Open();
+                ObtainsRowIdTariff();
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     countRegisters++;
@@ -134,6 +135,11 @@ namespace PrefDataImporter
             int countRegisters = 0;
             xmlDoc.Load(this.PathFile);
             var node = (XmlElement)xmlDoc.GetElementsByTagName("Tarifa")[0];
+            if (node == null)
+            {
+                MessageBox.Show(Properties.Resources.TARIFF_DIALOG_ERRORXML, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
             var nodeList = node.GetElementsByTagName("Material");
             MessageBox.Show(Properties.Resources.TCPM_DIALOGTEXTFIXED  + nodeList.Count + Properties.Resources.TARIFF_DIALOG_STARTIMPORT1 + "\"" + TariffName.Trim() + "\"" + Properties.Resources.TCPM_DIALOGTEXTFIXED_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
             //Porgress Bar
@@ -186,6 +192,7 @@ namespace PrefDataImporter
                 {
                     MessageBox.Show(Properties.Resources.ERRORFIELDS + " " + countRegisters + ".\n\n" + exc.Source + " : " + exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     SqlConn.Close();
+                    srImport.Close();
                     return;
                 }
             }

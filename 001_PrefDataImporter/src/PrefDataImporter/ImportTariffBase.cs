@@ -82,9 +82,9 @@ namespace PrefDataImporter
             sqlCommand.Parameters.AddWithValue("@name", tariffName ?? string.Empty);
             sqlCommand.Parameters.AddWithValue("@type", tariffType);
             SqlConn.Open();
-            var id = (Guid)sqlCommand.ExecuteScalar();
+            var id = sqlCommand.ExecuteScalar();
             SqlConn.Close();
-            return id;
+            return (Guid)id;
         }
     }
 }

@@ -529,6 +529,16 @@ namespace PrefDataImporter.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to No se ha encontrado el elemento Tarifa en el archivo XML.
+        ///Compruebe que los datos son correctos..
+        /// </summary>
+        internal static string TARIFF_DIALOG_ERRORXML {
+            get {
+                return ResourceManager.GetString("TARIFF_DIALOG_ERRORXML", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Se van a importar un total de .
         /// </summary>
         internal static string TARIFF_DIALOG_STARTIMPORT1 {
