@@ -145,14 +145,14 @@ namespace Preference.PrefDataSourceNet
                      {
                         // if the result didn't fit in the default buffer, allocate a 
                         // bigger one and call again
-                        if (DEFAULT_RESULT_SIZE < sBrowseResultLength)
+                        if (DEFAULT_RESULT_SIZE <= sBrowseResultLength)
                         {
-                           sbConnectionStringOut.Capacity = sBrowseResultLength;
+                           sbConnectionStringOut.Capacity = sBrowseResultLength + 1;
 
                            // Call w/ new buffer 
                            if (SQL_NEED_DATA != SQLBrowseConnect(hconn,
                               sbConnectionString, stringOutLen, sbConnectionStringOut,
-                              sBrowseResultLength, out sBrowseResultLength))
+                              (short)(sBrowseResultLength + 1), out sBrowseResultLength))
                            {
                               throw new ApplicationException(
                                  "Unabled to aquire SQL Servers from ODBC driver.");
