@@ -135,7 +135,7 @@ namespace PrefDataImporter.Tests
         [Fact]
         public void ServerOrFileThatCannotBeReachedEndsWithAMessageAndClosesTheProgressWindow()
         {
-            var down = StandInServer.ConnectionStringFor(StandInServer.FreePort());
+            var down = StandInServer.ConnectionStringFor(StandInServer.FreePort()).Replace("Connect Timeout=5", "Connect Timeout=1");
             var imports = new Action[]
             {
                 () => new ImportTariff(down, Workbook, "Tarifa General", 0).Excel(),
@@ -149,6 +149,19 @@ namespace PrefDataImporter.Tests
                 Assert.StartsWith("Error en la línea 2.", Dialogs.Run(import).Last());
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), form => form is FormPDIProgressLoadData);
             }
+
+            var xml = Path.GetTempFileName();
+            File.WriteAllText(xml, "<Tarifa><Material referencia=\"PERFIL01\" precio=\"1\"/></Tarifa>");
+            var txt = Path.GetTempFileName();
+            File.WriteAllLines(txt, new[] { "PERFIL01", "1" });
+            foreach (var import in new Action[] { new ImportTariff(down, xml, "Tarifa General", 0).Xml, new ImportTariff(down, txt, "Tarifa General", 0).Txt })
+            {
+                var messages = Dialogs.Run(import);
+                Assert.Equal(2, messages.Count);
+                Assert.DoesNotContain("Se han importado", messages[1]);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), form => form is FormPDIProgressLoadData);
+            }
+            File.WriteAllText(txt, string.Empty); // the importer no longer holds the file
 
             var missing = Data("NoExiste.xlsx");
             Assert.StartsWith("No se ha posodi cargar la hoja Cliente de Excel.", Assert.Single(Dialogs.Run(() => new ImportCliProv(down, missing).ExcelCustomers())));

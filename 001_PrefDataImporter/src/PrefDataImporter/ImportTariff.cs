@@ -145,8 +145,18 @@ namespace PrefDataImporter
             //Porgress Bar
             FormPDIProgressLoadData progressBar = new FormPDIProgressLoadData();
             progressBar.LoadWindow(nodeList.Count);
-            SqlConn.Open();
-            ObtainsRowIdTariff();
+            try
+            {
+                SqlConn.Open();
+                ObtainsRowIdTariff();
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                SqlConn.Close();
+                progressBar.CloseWindow();
+                return;
+            }
           
             foreach (XmlElement element in nodeList)
             {
@@ -177,8 +187,18 @@ namespace PrefDataImporter
             StreamReader srImport = new StreamReader(this.PathFile);
             int countRegisters = 0;
             MessageBox.Show(Properties.Resources.TARIFF_DIALOG_TXTSTARTIMPORT + "\"" + TariffName.Trim() + "\"" + Properties.Resources.TCPM_DIALOGTEXTFIXED_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            SqlConn.Open();
-            ObtainsRowIdTariff();
+            try
+            {
+                SqlConn.Open();
+                ObtainsRowIdTariff();
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                SqlConn.Close();
+                srImport.Close();
+                return;
+            }
             while (!srImport.EndOfStream)
             {
                 var materialReference = srImport.ReadLine();
