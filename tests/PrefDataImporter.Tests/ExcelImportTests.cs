@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -166,6 +165,9 @@ namespace PrefDataImporter.Tests
             var missing = Data("NoExiste.xlsx");
             Assert.StartsWith("No se ha posodi cargar la hoja Cliente de Excel.", Assert.Single(Dialogs.Run(() => new ImportCliProv(down, missing).ExcelCustomers())));
             Assert.StartsWith("No se ha posodi cargar la hoja Proveedor de Excel.", Assert.Single(Dialogs.Run(() => new ImportCliProv(down, missing).ExcelProviders())));
+            var tariff = new ImportTariff(down, missing, "Tarifa General", 0);
+            foreach (var import in new Action[] { tariff.Access, tariff.Xml, tariff.Txt })
+                Assert.Contains("NoExiste.xlsx", Assert.Single(Dialogs.Run(import)));
         }
 
         [Fact]
@@ -193,9 +195,9 @@ namespace PrefDataImporter.Tests
             var sample = "/usr/share/doc/mrtg-contrib/examples/contrib/monitor/Monitor.mdb";
             using (var server = new StandInServer())
             {
-                var error = Assert.ThrowsAny<DbException>(() => new ImportTariff(server.ConnectionString, sample, "Tarifa General", 0).Access());
+                var messages = Dialogs.Run(() => new ImportTariff(server.ConnectionString, sample, "Tarifa General", 0).Access());
 
-                Assert.Contains("could not find the object 'Tarifa'", error.Message);
+                Assert.Contains("could not find the object 'Tarifa'", Assert.Single(messages));
             }
         }
     }

@@ -91,11 +91,20 @@ namespace PrefDataImporter
             int countRegisters = 0;
 
             var connection = new OleDbConnection(String.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0}", this.PathFile));
-            connection.Open();
-
-            string sqlCount = "SELECT COUNT(*) From Tarifa";
             var dsCount = new DataSet();
-            new OleDbDataAdapter(sqlCount, connection).Fill(dsCount, "CantidadFilas");
+            try
+            {
+                connection.Open();
+
+                string sqlCount = "SELECT COUNT(*) From Tarifa";
+                new OleDbDataAdapter(sqlCount, connection).Fill(dsCount, "CantidadFilas");
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                connection.Close();
+                return;
+            }
             var totalrows = (int)dsCount.Tables[0].Rows[0][0];
             MessageBox.Show(Properties.Resources.TCPM_DIALOGTEXTFIXED + totalrows + Properties.Resources.TARIFF_DIALOG_STARTIMPORT1 + "\"" + TariffName.Trim() + "\"" + Properties.Resources.TCPM_DIALOGTEXTFIXED_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
             //Porgress Bar
@@ -133,7 +142,15 @@ namespace PrefDataImporter
             var xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             int countRegisters = 0;
-            xmlDoc.Load(this.PathFile);
+            try
+            {
+                xmlDoc.Load(this.PathFile);
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             var node = (XmlElement)xmlDoc.GetElementsByTagName("Tarifa")[0];
             if (node == null)
             {
@@ -184,7 +201,16 @@ namespace PrefDataImporter
 
         public void Txt()
         {
-            StreamReader srImport = new StreamReader(this.PathFile);
+            StreamReader srImport;
+            try
+            {
+                srImport = new StreamReader(this.PathFile);
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             int countRegisters = 0;
             MessageBox.Show(Properties.Resources.TARIFF_DIALOG_TXTSTARTIMPORT + "\"" + TariffName.Trim() + "\"" + Properties.Resources.TCPM_DIALOGTEXTFIXED_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
             try
