@@ -162,15 +162,8 @@ namespace PrefDataImporter
             //Porgress Bar
             FormPDIProgressLoadData progressBar = new FormPDIProgressLoadData();
             progressBar.LoadWindow(nodeList.Count);
-            try
+            if (!OpensSqlConnAndObtainsRowIdTariff())
             {
-                SqlConn.Open();
-                ObtainsRowIdTariff();
-            }
-            catch (Exception exc)
-            {
-                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                SqlConn.Close();
                 progressBar.CloseWindow();
                 return;
             }
@@ -213,15 +206,8 @@ namespace PrefDataImporter
             }
             int countRegisters = 0;
             MessageBox.Show(Properties.Resources.TARIFF_DIALOG_TXTSTARTIMPORT + "\"" + TariffName.Trim() + "\"" + Properties.Resources.TCPM_DIALOGTEXTFIXED_STARTIMPORT, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            try
+            if (!OpensSqlConnAndObtainsRowIdTariff())
             {
-                SqlConn.Open();
-                ObtainsRowIdTariff();
-            }
-            catch (Exception exc)
-            {
-                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                SqlConn.Close();
                 srImport.Close();
                 return;
             }
@@ -285,6 +271,26 @@ namespace PrefDataImporter
             command.ExecuteNonQuery();
         }
         
+        /// <summary>
+        /// Opens the SQL connection and obtains the tariff's RowId; on failure shows the error and closes the connection.
+        /// </summary>
+        /// <returns>True if the tariff's RowId was obtained.</returns>
+        private bool OpensSqlConnAndObtainsRowIdTariff()
+        {
+            try
+            {
+                SqlConn.Open();
+                ObtainsRowIdTariff();
+                return true;
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "PrefDataImporter", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                SqlConn.Close();
+                return false;
+            }
+        }
+
         private void ObtainsRowIdTariff()
         {
             var sqlRowId = "SELECT RowId FROM Tariff WHERE Name = @name AND Type = @type;";
